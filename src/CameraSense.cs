@@ -52,8 +52,8 @@ public class CameraSense : MonoBehaviour
         duration = 0.1f;
         isShake = true;
         Transform camera = Camera.main.transform;
-        // Each frame jitters around this captured position; the camera is not set back to it once
-        // the loop finishes.
+        // Each frame jitters around this captured position; the camera is set back to it once the
+        // loop finishes.
         Vector3 startPosition = camera.position;
         while(duration > 0)
         {
@@ -63,6 +63,7 @@ public class CameraSense : MonoBehaviour
             duration -= Time.deltaTime;
             yield return null;
         }
+        camera.position = startPosition;
         isShake = false;
     }
 }
