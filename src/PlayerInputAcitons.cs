@@ -28,6 +28,7 @@ public class PlayerInputAcitons
             foreach (InputAction action in Actions()) { action.Disable(); }
         }
 
+        // マップのアクション一覧
         InputAction[] Actions()
         {
             return new InputAction[] { Move, Jump, Attack, Roll, Pause, PauseBack, UISubmit, UIBack };
