@@ -24,7 +24,6 @@ namespace UnityEngine
             public IEnumerator routine;
             public int frame;
             public float until;
-            public bool realtime;
 
             // 次のyieldまで進める。終わったらfalse
             public bool Advance()
@@ -32,13 +31,12 @@ namespace UnityEngine
                 bool next = false;
                 Try(() => next = routine.MoveNext());
                 frame = frameCount;
-                realtime = routine.Current is WaitForSecondsRealtime;
                 until = routine.Current is WaitForSeconds w ? Time.time + w.seconds
                     : routine.Current is WaitForSecondsRealtime r ? Time.realtimeSinceStartup + r.seconds : 0f;
                 return next;
             }
 
-            public bool Due => frameCount > frame && (realtime ? Time.realtimeSinceStartup : Time.time) >= until - 1e-4f;
+            public bool Due => frameCount > frame && (routine.Current is WaitForSecondsRealtime ? Time.realtimeSinceStartup : Time.time) >= until - 1e-4f;
         }
 
         internal static IEnumerable<GameObject> Active() => objects.Where(g => !g.destroyed && g.activeInHierarchy);
