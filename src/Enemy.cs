@@ -220,8 +220,8 @@ public class Enemy : MonoBehaviour
     // エネミーウルトメソッド
     void Ult()
     {
-        // Each threshold fires only once. A single hit that skips past several thresholds starts
-        // every matching ult in the same frame.
+        // Each threshold fires only once. A threshold passed while an ult runs, or by the same hit,
+        // waits until that ult has ended.
         int enemyHealth = gameObject.GetComponent<EnemyHealth>().health;
 
         if (enemyHealth <= 60 && !isFirstUlt)
@@ -233,7 +233,7 @@ public class Enemy : MonoBehaviour
             isFirstUlt = true;
         }
         
-        if(enemyHealth <= 30 && !isSecondUlt)
+        if(enemyHealth <= 30 && !isSecondUlt && !isUlting)
         {
             isUlting = true;
             anim.SetTrigger("Disapper");
@@ -241,7 +241,7 @@ public class Enemy : MonoBehaviour
             isSecondUlt = true;
         }
 
-        if(enemyHealth <= 10 && !isThirdUlt)
+        if(enemyHealth <= 10 && !isThirdUlt && !isUlting)
         {
             isUlting = true;
             anim.SetTrigger("Disapper");

@@ -132,7 +132,7 @@ public class PlayerController : MonoBehaviour
                 // Each ground jump re-arms exactly one double jump.
                 canDoubleJump = true;
             }
-            else if (canDoubleJump)
+            else if (canDoubleJump && !isRolling && !EnemyHealth.isWin && !PauseMenu.isGamePaused)
             {
                 rb.velocity = new Vector2(rb.velocity.x, jumpSpeed);
                 at.SetTrigger("DoubleJump");

@@ -96,6 +96,20 @@ public class BossTests : GameTest
             Assert.True(!platform.activeSelf && pc.canJump);
             Assert.Equal(-2.05f, Boss.transform.position.y, 3);
         }
+
+        // 一撃で二つの閾値を越えると、二つ目のウルトは一つ目が終わるまで待つ
+        Begin("Game");
+        Knight.GetComponent<PlayerHealth>().health = 100;
+        int before = Sounds("EnemyCast");
+        Boss.GetComponent<EnemyHealth>().TakaDamage(75);
+        Run("wait 0.1");
+        WaitFor(() => !Enemy.isUlting, 20);
+        Assert.Equal(7, Sounds("EnemyCast") - before);
+        Run("wait 1.3");
+        Assert.True(Enemy.isUlting && GameObject.Find("Platform") != null);
+        Assert.Equal(0.75f, Boss.transform.position.y, 3);
+        WaitFor(() => !Enemy.isUlting, 20);
+        Assert.Equal(21, Sounds("EnemyCast") - before);
     }
 }
 

@@ -126,5 +126,7 @@ public class MenuTests : GameTest
         Assert.Equal(-2.05f, knight.position.y, 3);
         Run("Jump");
         Assert.Equal(8f, pc.rb.velocity.y);
+        Run("wait 2", "Pause", "Jump", "Pause", "wait 0.3");
+        Assert.Equal(-2.05f, knight.position.y, 3);
     }
 }
