@@ -122,17 +122,17 @@ public class PlayerController : MonoBehaviour
     void Jump()
     {
         // プレイヤとエネミーの条件確認
-        if (isAlive)
+        if (isAlive && !isRolling && !EnemyHealth.isWin && !PauseMenu.isGamePaused)
         {
             // 一般のジャンプ
-            if (canJump && !isRolling && !EnemyHealth.isWin && !PauseMenu.isGamePaused)
+            if (canJump)
             {
                 rb.velocity = new Vector2(rb.velocity.x, jumpSpeed);
                 at.SetTrigger("Jump");
                 // Each ground jump re-arms exactly one double jump.
                 canDoubleJump = true;
             }
-            else if (canDoubleJump && !isRolling && !EnemyHealth.isWin && !PauseMenu.isGamePaused)
+            else if (canDoubleJump)
             {
                 rb.velocity = new Vector2(rb.velocity.x, jumpSpeed);
                 at.SetTrigger("DoubleJump");
