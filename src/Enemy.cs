@@ -171,21 +171,21 @@ public class Enemy : MonoBehaviour
     IEnumerator DisapperDelay()
     {
         yield return new WaitForSeconds(1.2f);
-        Vector2 playerPos;
+        Vector2 teleportPos;
 
         // The boss teleports to the side opposite the player: x = 6.3 when the player is at or
         // left of 0, otherwise x = -5.3.
         if (player.position.x <= 0)
         {
-            playerPos = new Vector2(6.3f, -2.05f);         
+            teleportPos = new Vector2(6.3f, -2.05f);         
             this.transform.localScale = new Vector3(1, 1, 1);
         }
         else
         {
-            playerPos = new Vector2(-5.3f, -2.05f);
+            teleportPos = new Vector2(-5.3f, -2.05f);
             this.transform.localScale = new Vector3(-1, 1, 1);
         }
-        this.transform.position = playerPos;
+        this.transform.position = teleportPos;
         yield return new WaitForSeconds(0.8f);
         ThriceCast();
     }
