@@ -251,7 +251,7 @@ public class Enemy : MonoBehaviour
     }
 
     // エネミーウルト攻撃タイミング調整メソッド
-    IEnumerator UltDelay(int times, float speed)
+    IEnumerator UltDelay(int times, float interval)
     {
         // Jumping is blocked and the platform is shown for the whole ult; UltPrefab undoes both
         // when it ends.
@@ -260,23 +260,23 @@ public class Enemy : MonoBehaviour
         yield return new WaitForSeconds(1.2f);
         this.transform.localScale = new Vector3(1, 1, 1);
         transform.position = new Vector2(0.35f, 0.75f);
-        UltAttack(times, speed);
+        UltAttack(times, interval);
     }
 
     // エネミーウルト攻撃メソッド
-    void UltAttack(int times, float speed)
+    void UltAttack(int times, float interval)
     {
         anim.SetTrigger("Cast");
-        StartCoroutine(UltPrefab(times, speed));
+        StartCoroutine(UltPrefab(times, interval));
     }
 
     // エネミーウルト攻撃オブジェクト生成メソッド
-    IEnumerator UltPrefab(int times, float speed)
+    IEnumerator UltPrefab(int times, float interval)
     {
         yield return new WaitForSeconds(0.8f);
         for(int i = 0; i < times; ++i)
         {
-            yield return new WaitForSeconds(speed);
+            yield return new WaitForSeconds(interval);
             Instantiate(castPrefab, new Vector2(player.position.x + 2, player.position.y + 1.5f), Quaternion.identity);
         }
         anim.SetTrigger("Disapper");
