@@ -23,7 +23,7 @@ public class Enemy : MonoBehaviour
 
     float attackTime;
     float castTime;
-    float disapperTime;
+    float disapperCd;
 
     bool isFirstUlt;
     bool isSecondUlt;
@@ -42,9 +42,9 @@ public class Enemy : MonoBehaviour
         // them.
         attackTime = this.attackCd;
         castTime = this.castCd;
-        // Note the swap: disapperTime keeps the configured length, while disapperTimer is the one
-        // that counts down.
-        disapperTime = this.disapperTimer;
+        // The wait before a teleport is set in disapperTimer, which itself counts down, so disapperCd
+        // keeps the configured length.
+        disapperCd = this.disapperTimer;
         isFirstUlt = false;
         isSecondUlt = false;
         isThirdUlt = false;
@@ -147,7 +147,7 @@ public class Enemy : MonoBehaviour
             }
             else
             {
-                disapperTimer = disapperTime;
+                disapperTimer = disapperCd;
             }
         }
         if(disapperTimer <= 0)
@@ -156,7 +156,7 @@ public class Enemy : MonoBehaviour
             // ThriceCast starts.
             isThriceCasting = true;
             Disapper();
-            disapperTimer = disapperTime;
+            disapperTimer = disapperCd;
         }
     }
 
