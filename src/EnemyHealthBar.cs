@@ -22,7 +22,7 @@ public class EnemyHealthBar : MonoBehaviour
     void Update()
     {
         // エネミー体力バーゲージを視覚化
-        healthBar.fillAmount = (float)currentHealth / (float)maxHealth;
+        healthBar.fillAmount = (float)currentHealth / maxHealth;
         // Shows as, for example, "40/100"; the fill for that is 0.4.
         healthText.text = currentHealth.ToString() + "/" + maxHealth.ToString();
     }

@@ -20,6 +20,6 @@ public class PlayerHealthBar : MonoBehaviour
     void Update()
     {
         // プレイヤの体力バーゲージを視覚化
-        healthBar.fillAmount = (float)currentHealth / (float)maxHealth;
+        healthBar.fillAmount = (float)currentHealth / maxHealth;
     }
 }
