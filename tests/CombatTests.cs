@@ -59,7 +59,7 @@ public class BossTests : GameTest
         WaitFor(() => Sounds("EnemyAttack") == 1, 8);
         Assert.InRange(Knight.transform.position.x - Boss.transform.position.x, -2f, 0f);
         WaitFor(() => knight.health == 3, 0.6f);
-        Assert.Equal(0, Sounds("EnemyCast") - 1);
+        Assert.Equal(1, Sounds("EnemyCast"));
     }
 
     [Fact]

@@ -39,7 +39,7 @@ public class GameTest
         int frames = 0;
         for (; !condition(); frames++)
         {
-            Assert.True(frames < seconds * 60, "timed out");
+            Assert.True(frames < seconds / Engine.frameTime, "timed out");
             Engine.Step();
         }
         return frames * Engine.frameTime;
