@@ -42,8 +42,8 @@ public class Enemy : MonoBehaviour
         // them.
         attackTime = this.attackCd;
         castTime = this.castCd;
-        // The wait before a teleport is set in disapperTimer, which itself counts down, so disapperCd
-        // keeps the configured length.
+        // The wait before a teleport is set in disapperTimer, which itself counts down, so
+        // disapperCd keeps the configured length.
         disapperCd = this.disapperTimer;
         isFirstUlt = false;
         isSecondUlt = false;
